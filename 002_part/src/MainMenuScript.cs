@@ -77,12 +77,12 @@ public class MainMenuScript : MonoBehaviour {
 
     void Share()
 	{
-        
+        Application.OpenURL("https://play.google.com/store/apps/developer?id=com.example.helicopter.commando.air.strike");
 	}
 
 	void More()
 	{
-        
+        Application.OpenURL("https://play.google.com/store/apps/developer?id=Example+Studio");
 	}
 
 	/// <summary>
