@@ -88,7 +88,7 @@ public class MonoBehaviour : Component {
 	public static void print(object message) => Debug.Log(message);
 
 	public void Invoke(string methodName, float time) {
-		if (GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) == null)
+		if (Engine.Method(GetType(), methodName, 0) == null)
 			Debug.LogError($"Trying to Invoke method: {GetType().Name}.{methodName} couldn't be called.");
 		else Engine.invokes.Add((this, methodName, Engine.time + time));
 	}
@@ -473,10 +473,7 @@ public static class Engine {
 
 	// Calls a method of any access by name, as Unity's messages do; false when the target has none.
 	internal static bool Call(object target, string name, object[] args = null) {
-		var key = (target.GetType(), name, args?.Length ?? 0);
-		if (!methods.TryGetValue(key, out var method))
-			methods[key] = method = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-				.Where(x => x.Name == name && x.GetParameters().Length <= key.Item3).OrderByDescending(x => x.GetParameters().Length).FirstOrDefault();
+		var method = Method(target.GetType(), name, args?.Length ?? 0);
 		if (method == null) return false;
 		try {
 			var result = method.Invoke(target, method.GetParameters().Length == 0 ? null : args);
@@ -484,6 +481,14 @@ public static class Engine {
 		}
 		catch (TargetInvocationException e) { LogException(e.InnerException, target, name); }
 		return true;
+	}
+
+	// The method of that name taking the most of the given arguments, none or more.
+	internal static MethodInfo Method(Type type, string name, int arguments) {
+		if (!methods.TryGetValue((type, name, arguments), out var method))
+			methods[(type, name, arguments)] = method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+				.Where(x => x.Name == name && x.GetParameters().Length <= arguments).OrderByDescending(x => x.GetParameters().Length).FirstOrDefault();
+		return method;
 	}
 
 	internal static void LogException(Exception e, object target, string where) =>
