@@ -296,7 +296,7 @@ public static class PlayerPrefs {
 }
 
 public static class Debug {
-	public static void Log(object message) => Engine.Log(message?.ToString());
+	public static void Log(object message) => Engine.Log(message?.ToString() ?? "Null");
 	public static void LogError(object message) => Engine.Log("Error: " + message);
 }
 
