@@ -80,7 +80,7 @@ public class GameTests : GameTest {
 
 	[Fact]
 	public void HealthAtZeroEndsTheGameOnce() {
-		var log = Do("wait 0.5", "call Apache ApnaStatus ApplyDamage 100 false", "wait 0.5", "call Apache ApnaStatus ApplyDamage 10 false", "wait 0.5");
+		var log = Do("wait 0.5", "call Apache ApnaStatus ApplyDamage 100 false", "wait 0.5", "call Apache ApnaStatus ApplyDamage 10 false", "key P", Resume, "wait 0.5");
 		Assert.True(Active("Explosion") && !Active("Gun"));
 		Assert.True(Drawn("DrawTexture texGameOverText") && Drawn("Button btnMenu") && Drawn("Button btnReplay"));
 		Assert.Equal(1, Count(log, "Heyzap: would show an interstitial ad"));
@@ -96,7 +96,7 @@ public class GameTests : GameTest {
 		Do("key Escape");
 		Assert.Equal(1, Time.timeScale);
 		Assert.True(Get<AudioSource>("Apache").isPlaying);
-		Do("call Apache ApnaStatus ApplyDamage 100 false", "key Escape");
+		Assert.Contains("Heyzap: would show an interstitial ad", Do("call Apache ApnaStatus ApplyDamage 100 false", "key Escape"));
 		Assert.Equal(1, Time.timeScale);
 		Assert.True(Drawn("DrawTexture texGameOverText") && !Drawn("Button btnResume"));
 	}

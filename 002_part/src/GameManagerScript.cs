@@ -30,8 +30,8 @@ public class GameManagerScript : MonoBehaviour {
 	private bool isStageComplete;
 	private float scwidth, scheight;
 	/// <summary>
-	/// Makes each dialog show only one ad. The Resume button sets it back to true; game over and
-	/// stage complete end in a scene reload, which resets it.
+	/// Makes each dialog show only one ad. Resume (the button or Back on Android) sets it back to
+	/// true; game over and stage complete end in a scene reload, which resets it.
 	/// </summary>
 	bool adBool = true;
 
@@ -79,6 +79,7 @@ public class GameManagerScript : MonoBehaviour {
 			if (isPaused)
 			{
 				   isPaused = false;
+				   adBool = true;
 
 				   GameObject[] allObjects = (GameObject[]) FindObjectsOfType(typeof(GameObject));
 				   foreach (GameObject go in allObjects)
@@ -103,7 +104,7 @@ public class GameManagerScript : MonoBehaviour {
 		}
 
 		//For windows Pause the game by pressing "P"
-		if(Input.GetKeyDown(KeyCode.P))
+		if(Input.GetKeyDown(KeyCode.P) && !isGameOver && !isStageComplete)
 		{         
 		 	isPaused = true;
 
