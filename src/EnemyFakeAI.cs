@@ -30,13 +30,12 @@ public class EnemyFakeAI : UnityEngine.MonoBehaviour
     public virtual void Start()
     {
         waveComp = false;
-        this.Invoke("SelectFirstDest", (float)0.200000);
+        this.Invoke("SelectFirstDest", 0.2f);
     }
     
     public virtual void Update()
     {
-        bool y = true;
-        if (PlayerRotation.isPause == y)
+        if (PlayerRotation.isPause)
         {
             this.animation.Stop();
             this.navAgent.Stop(true);
@@ -55,42 +54,41 @@ public class EnemyFakeAI : UnityEngine.MonoBehaviour
                 if (this.animation.IsPlaying("Standing_Firing_Up"))
                 {
                     this.myFlash.SetActiveRecursively(true);
-                    this.transform.rotation = UnityEngine.Quaternion.Slerp(this.transform.rotation, UnityEngine.Quaternion.LookRotation(UnityEngine.GameObject.Find("Apache").transform.position - this.transform.position), UnityEngine.Time.deltaTime * (float)9);
+                    this.transform.rotation = UnityEngine.Quaternion.Slerp(this.transform.rotation, UnityEngine.Quaternion.LookRotation(UnityEngine.GameObject.Find("Apache").transform.position - this.transform.position), UnityEngine.Time.deltaTime * 9);
                     // Only the yaw is kept so the soldier does not tilt toward the helicopter
                     // above.
-                    this.transform.eulerAngles = new UnityEngine.Vector3((float)0, this.transform.eulerAngles.y, (float)0);
+                    this.transform.eulerAngles = new UnityEngine.Vector3(0, this.transform.eulerAngles.y, 0);
                 }
                 else
                 {
                     this.myFlash.SetActive(false);
                 }
 
-                int a;
                 // Arrival within 5 units is handled only once per destination: the flag is cleared
                 // here and set again by SelectFirstDest after a random 3 to 9 second wait. Until
                 // then neither branch runs, so the standing animation keeps looping.
-                if (!(UnityEngine.Vector3.Distance(this.transform.position, this.currentDest.position) >= (float)5) && this.getInDestSelection)
+                if (!(UnityEngine.Vector3.Distance(this.transform.position, this.currentDest.position) >= 5) && this.getInDestSelection)
                 {
                     this.getInDestSelection = false;
-                    this.Invoke("SelectFirstDest", (float)UnityEngine.Random.Range(3, 10));
+                    this.Invoke("SelectFirstDest", UnityEngine.Random.Range(3, 10));
                     // The index is 0 or 1, so StaticAnimations needs two clips, and the second
                     // clip plays on layer 1.
-                    a = UnityEngine.Random.Range(0, 2);
+                    int staticAnimIndex = UnityEngine.Random.Range(0, 2);
                     this.navAgent.Stop(true);
-                    this.animation.Stop(((UnityEngine.Object)this.runAnim).name);
-                    this.animation[((UnityEngine.Object)this.StaticAnimations[a]).name].layer = a;
-                    this.animation[((UnityEngine.Object)this.StaticAnimations[a]).name].wrapMode = UnityEngine.WrapMode.Loop;
-                    this.animation.Play(((UnityEngine.Object)this.StaticAnimations[a]).name, UnityEngine.PlayMode.StopAll);
+                    this.animation.Stop(this.runAnim.name);
+                    this.animation[this.StaticAnimations[staticAnimIndex].name].layer = staticAnimIndex;
+                    this.animation[this.StaticAnimations[staticAnimIndex].name].wrapMode = UnityEngine.WrapMode.Loop;
+                    this.animation.Play(this.StaticAnimations[staticAnimIndex].name, UnityEngine.PlayMode.StopAll);
                     print("inside target selection");
                 }
                 else
                 {
-                    if (!(UnityEngine.Vector3.Distance(this.transform.position, this.currentDest.position) <= (float)5))
+                    if (!(UnityEngine.Vector3.Distance(this.transform.position, this.currentDest.position) <= 5))
                     {
                         this.navAgent.Resume();
                         this.navAgent.destination = this.currentDest.position;
                         print("running animation rok dy");
-                        this.animation.Play(((UnityEngine.Object)this.runAnim).name, UnityEngine.PlayMode.StopAll);
+                        this.animation.Play(this.runAnim.name, UnityEngine.PlayMode.StopAll);
                     }
                 }
             }
