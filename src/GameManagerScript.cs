@@ -33,7 +33,7 @@ public class GameManagerScript : MonoBehaviour {
 	/// Makes each dialog show only one ad. Resume (the button or Back on Android) sets it back to
 	/// true; game over and stage complete end in a scene reload, which resets it.
 	/// </summary>
-	bool adBool = true;
+	bool canShowAd = true;
 
 	
 	// Use this for initialization
@@ -79,7 +79,7 @@ public class GameManagerScript : MonoBehaviour {
 			if (isPaused)
 			{
 				   isPaused = false;
-				   adBool = true;
+				   canShowAd = true;
 
 				   GameObject[] allObjects = (GameObject[]) FindObjectsOfType(typeof(GameObject));
 				   foreach (GameObject go in allObjects)
@@ -125,13 +125,13 @@ public class GameManagerScript : MonoBehaviour {
 	{
 		if(isPaused)
 		{
-			if(adBool)
+			if(canShowAd)
 			{
 				// ANDROID ad show
 				Advertisement.Initialize("YOUR_UNITY_ADS_GAME_ID", false);
 				Advertisement.Show("defaultZone", null);
 
-				adBool = false;
+				canShowAd = false;
 			}
 				
 			DrawPauseGUI();
@@ -139,13 +139,13 @@ public class GameManagerScript : MonoBehaviour {
 		else if(isGameOver)
 		{
 
-			if(adBool)
+			if(canShowAd)
 			{
 				// HEYZAP ads show
 				HZInterstitialAd.fetch("default");
 				HZInterstitialAd.show( "default" );
 				
-				adBool = false;
+				canShowAd = false;
 			}
 
 			DrawGameOverGUI();
@@ -153,13 +153,13 @@ public class GameManagerScript : MonoBehaviour {
 		else if(isStageComplete)
 		{
 
-			if(adBool)
+			if(canShowAd)
 			{
 				// HEYZAP ads show
 				HZInterstitialAd.fetch("default");
 				HZInterstitialAd.show( "default" );
 				
-				adBool = false;
+				canShowAd = false;
 			}
 
 			DrawStageCompleteGUI();
@@ -234,7 +234,7 @@ public class GameManagerScript : MonoBehaviour {
         if (GUI.Button(new Rect(dialogueRect.x + (dialogueRect.width * 0.15f), dialogueRect.y + (dialogueRect.height * 0.50f), width, width * heightWidthRatio), string.Empty, guiSkin.GetStyle("btnResume")))
         {
             isPaused = false;
-            adBool = true;
+            canShowAd = true;
 
             //For the time being we are setting message for every gameobject so that they can stop their audio and other functionalities when game is over.
             GameObject[] allObjects = (GameObject[])FindObjectsOfType(typeof(GameObject));
@@ -254,7 +254,7 @@ public class GameManagerScript : MonoBehaviour {
 
         if (GUI.Button(new Rect(dialogueRect.x + (dialogueRect.width * 0.65f), dialogueRect.y + (dialogueRect.height * 0.50f), width, width * heightWidthRatio), string.Empty, guiSkin.GetStyle("btnReplay")))
         {
-            // Reloading the scene starts again from wave 1 with adBool reset.
+            // Reloading the scene starts again from wave 1 with canShowAd reset.
             Application.LoadLevel(Application.loadedLevelName);
         }
 	}
@@ -340,11 +340,11 @@ public class GameManagerScript : MonoBehaviour {
 		float waveHeight = waveWidth * texWaves[currWaveIndex].height / texWaves[currWaveIndex].width;
 		fadeImg.pixelInset = new Rect((scwidth - waveWidth) / 2, (scheight - waveHeight) / 2, waveWidth, waveHeight);
 		fadeImg.texture = texWaves[currWaveIndex];
-		ImgFadeInOut imgfadeInOuty = imgfadeInOut.GetComponent<ImgFadeInOut>();
+		ImgFadeInOut fadeScript = imgfadeInOut.GetComponent<ImgFadeInOut>();
 		// The start banner shows for 2 s in and 2 s out, 4 s in total. The completion banner takes
 		// 3 + 3 = 6 s, which ends before the next wave starts 7 s later.
-		imgfadeInOuty.fadeDuration = 2.0f;
-		imgfadeInOuty.fadeIn = true;
+		fadeScript.fadeDuration = 2.0f;
+		fadeScript.fadeIn = true;
 				
 		Instantiate(imgfadeInOut);
 	}
@@ -357,9 +357,9 @@ public class GameManagerScript : MonoBehaviour {
 		float waveHeight = waveWidth * texWavesCompleted[currWaveIndex].height / texWavesCompleted[currWaveIndex].width;
 		fadeImg.pixelInset = new Rect((scwidth - waveWidth) / 2, (scheight - waveHeight) / 2, waveWidth, waveHeight);
 		fadeImg.texture = texWavesCompleted[currWaveIndex];
-		ImgFadeInOut imgfadeInOuty = imgfadeInOut.GetComponent<ImgFadeInOut>();
-		imgfadeInOuty.fadeDuration = 3.0f;		
-		imgfadeInOuty.fadeIn = true;
+		ImgFadeInOut fadeScript = imgfadeInOut.GetComponent<ImgFadeInOut>();
+		fadeScript.fadeDuration = 3.0f;		
+		fadeScript.fadeIn = true;
 				
 		Instantiate(imgfadeInOut);
 	}
