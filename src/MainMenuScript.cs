@@ -62,7 +62,7 @@ public class MainMenuScript : MonoBehaviour {
 	/// Switches panels after a 0.1 s delay in scaled time, so it does not fire while timeScale is
 	/// 0.
 	/// </summary>
-	IEnumerator Help2()
+	IEnumerator HelpAfterDelay()
     {
         yield return new WaitForSeconds(0.1f);
         mainContainer.SetActive(false);
@@ -72,7 +72,7 @@ public class MainMenuScript : MonoBehaviour {
     }
 	void Help()
     {
-        StartCoroutine(Help2());
+        StartCoroutine(HelpAfterDelay());
     }
 
     void Share()
@@ -115,7 +115,7 @@ public class MainMenuScript : MonoBehaviour {
         }       
 	}
 
-	IEnumerator BackToMainMenu2()
+	IEnumerator BackToMainMenuAfterDelay()
     {
         yield return new WaitForSeconds(0.1f);
         mainContainer.SetActive(true);
@@ -126,7 +126,7 @@ public class MainMenuScript : MonoBehaviour {
     }
 	void BackToMainMenu()
     {
-        StartCoroutine(BackToMainMenu2());
+        StartCoroutine(BackToMainMenuAfterDelay());
     }
 
 	void QuitApplication()
